@@ -1,0 +1,10 @@
+/// <summary>
+/// Direction in which something is filled.
+/// </summary>
+public enum FillOrientation
+{
+    LeftToRight,
+    RightToLeft,
+    TopToBottom,
+    BottomToTop,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A plain tile with the base population behaviour.
+/// </summary>
+public class MeadowController : BaseTileController
+{
+}
