@@ -116,7 +116,7 @@ public class TileSelector : MonoBehaviour
 
     /// <summary>
     /// Breadth-first flood fill over adjacent City tiles. The visited set keeps each city from
-    /// being added twice, even though the start tile is already in the list.
+    /// being added twice, and the start tile, already in the list, is not added again.
     /// </summary>
     private void solveCity(
         BaseTileController newController, 
@@ -131,7 +131,10 @@ public class TileSelector : MonoBehaviour
                 continue;
             }
 
-            selectedTiles.Add(currentController);
+            if (currentController != newController)
+            {
+                selectedTiles.Add(currentController);
+            }
             visited.Add(currentController);
             foreach (var neighbour in currentController.Neighbours.GetAllNeighbours(TileType.City)) {
                 toVisit.Enqueue(neighbour);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// One prefab per tile type; there is no entry for TileType.None.
 /// </summary>
 [Serializable]
-public struct TilesDefinition
+public partial class TilesDefinition
 {
     public CityController CityPrefab;
     public FieldController FieldPrefab;

@@ -5,7 +5,7 @@ using UnityEngine.Tilemaps;
 /// Tile assets for each terrain type.
 /// </summary>
 [CreateAssetMenu(fileName = "TilesDefinition", menuName = "Disinformation/TilesDefinition", order = 1)]
-public class TilesDefinition: ScriptableObject
+public partial class TilesDefinition: ScriptableObject
 {
     public TileBase Field;
     public TileBase Forest;
