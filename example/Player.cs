@@ -20,11 +20,11 @@ public static class Player
     public static void Start()
     {
         Scenes.Register();
-        Time.timeScale = 1f;
         EngineHost.QuitRequested = false;
         EngineHost.MousePosition = new Vector3(-100f, -100f, 0f);
         SceneManager.LoadScene(0);
         Step();
+        Time.timeScale = 1f;
     }
 
     /// <summary>One frame; after a scene load, also the new scene's first frame, as it is first shown.</summary>

@@ -254,6 +254,7 @@ public class JobTests
         Play.Run("key I");
         Assert.True(info.UI.gameObject.activeSelf);
         Assert.Equal(0f, Time.timeScale);
+        Assert.All(new[] { "MechanicsInfo", "ClassesInfo", "MediaInfo", "TilesInfo" }, name => Assert.Equal("Select type", Play.Text(name)));
     }
 
     [Fact]
