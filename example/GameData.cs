@@ -34,8 +34,9 @@ public static class GameData
     {
         Topic("Rigged elections", "The last vote was stolen.", 6000, 2, 0.5f),
         Topic("Miracle cure", "A herb that doctors hide from you.", 4000, 3, 0.4f),
-        // The capital's classes see through this one and turn sceptic.
-        Topic("Foreign plot", "Neighbours plan to take our land.", 5000, 2, 0.6f, PopulationClass.EstabilishedMiddleClass, PopulationClass.EmergingCosmopolitanClass),
+        // Most classes see through this one and turn sceptic.
+        Topic("Foreign plot", "Neighbours plan to take our land.", 5000, 2, 0.6f, PopulationClass.EstabilishedMiddleClass,
+            PopulationClass.EmergingCosmopolitanClass, PopulationClass.TraditionalWorkingClass, PopulationClass.LocalConnectionsClass),
     };
 
     public static readonly List<Event> Events = new List<Event>

@@ -294,6 +294,6 @@ namespace UnityEngine
             && !typeof(Delegate).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false);
 
         private static IEnumerable<FieldInfo> SerializedFields(Type type) =>
-            type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(field => !field.IsNotSerialized && !field.IsInitOnly);
+            type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(field => !field.IsDefined(typeof(NonSerializedAttribute)) && !field.IsInitOnly);
     }
 }

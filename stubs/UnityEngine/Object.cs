@@ -108,7 +108,7 @@ namespace UnityEngine
 
         public int childCount => this.children.Count;
 
-        public Transform parent { get => this.parentTransform; set => this.SetParent(value); }
+        public Transform parent => this.parentTransform;
 
         public Transform GetChild(int index) => this.children[index];
 
