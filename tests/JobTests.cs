@@ -102,18 +102,19 @@ public class JobTests
     }
 
     [Fact]
-    public void TilePanelShowsClassSharesOfTheSelection()
+    public void TilePanelShowsClassSharesWeightedOverTheSelectedCity()
     {
         Play.NewGame();
         var panel = Play.Find<TileUI>();
         Assert.False(panel.ControlsUI.activeSelf);
 
-        Play.Run("click 3 2");
+        Play.Run("click 2 2");
 
-        var group = Play.Tile(3, 2).TileInfo.DestituteClass;
+        var groups = new[] { Play.Tile(2, 2), Play.Tile(2, 3), Play.Tile(3, 3) }.Select(t => t.TileInfo.DestituteClass).ToList();
+        var people = groups.Sum(g => g.NumberOfPeople);
         Assert.True(panel.ControlsUI.activeSelf);
-        Assert.Equal(group.DisinformedPercentage, panel.DestituteIndicator.MainIndicator.RepresentedValue, 5);
-        Assert.Equal(group.ScepticPercentage, panel.DestituteIndicator.SecondaryIndicator.RepresentedValue, 5);
+        Assert.Equal(groups.Sum(g => g.NumberOfPeople * g.DisinformedPercentage) / people, panel.DestituteIndicator.MainIndicator.RepresentedValue, 5);
+        Assert.Equal(groups.Sum(g => g.NumberOfPeople * g.ScepticPercentage) / people, panel.DestituteIndicator.SecondaryIndicator.RepresentedValue, 5);
     }
 
     [Fact]
