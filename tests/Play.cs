@@ -52,6 +52,14 @@ static class Play
         }
     }
 
+    public static void SetSharesEverywhere(float disinformed, float sceptic)
+    {
+        foreach (var tile in Object.FindObjectsOfType<BaseTileController>())
+        {
+            SetShares(tile, disinformed, sceptic);
+        }
+    }
+
     /// <summary>Selects a field tile and opens the campaign dialog on it.</summary>
     public static void OpenCampaign(int column = 3, int row = 2) => Run($"click {column} {row}", "press NewCampaign");
 }

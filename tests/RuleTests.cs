@@ -77,10 +77,7 @@ public class CampaignRules
 
     private static void Start(Campaign campaign)
     {
-        foreach (var tile in Object.FindObjectsOfType<BaseTileController>())
-        {
-            Play.SetShares(tile, 0f, 0f);
-        }
+        Play.SetSharesEverywhere(0f, 0f);
         Play.Find<CampaignManager>().StartCampaign(campaign);
     }
 
@@ -198,16 +195,12 @@ public class GameManagerRules
     public void TotalsAreWeightedByTilePopulation()
     {
         Play.NewGame();
-        var tiles = Object.FindObjectsOfType<BaseTileController>();
-        foreach (var tile in tiles)
-        {
-            Play.SetShares(tile, 0f, 0f);
-        }
+        Play.SetSharesEverywhere(0f, 0f);
         var city = Play.Tile(2, 2);
         Play.SetShares(city, 0.6f, 0.2f);
         Play.Run("wait 0.02");
 
-        var share = (float)city.TileInfo.TotalPopulation / tiles.Sum(t => t.TileInfo.TotalPopulation);
+        var share = (float)city.TileInfo.TotalPopulation / Object.FindObjectsOfType<BaseTileController>().Sum(t => t.TileInfo.TotalPopulation);
         var game = Play.Find<GameManager>();
         Assert.Equal(share * 0.6f, game.TotalDisinformed, 4);
         Assert.Equal(share * 0.2f, game.TotalSceptics, 4);
@@ -218,10 +211,7 @@ public class GameManagerRules
     public void ScepticsAreCheckedFirst()
     {
         Play.NewGame();
-        foreach (var tile in Object.FindObjectsOfType<BaseTileController>())
-        {
-            Play.SetShares(tile, 0.5f, 0.5f);
-        }
+        Play.SetSharesEverywhere(0.5f, 0.5f);
         Play.Run("wait 0.02");
 
         Assert.StartsWith("YOU JUST LOST", Play.Text("WinLoseText"));

@@ -101,21 +101,20 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        private Transform parentTransform;
 
         /// <summary>World position; the stand-in keeps no local offsets.</summary>
         public Vector3 position;
 
         public int childCount => this.children.Count;
 
-        public Transform parent => this.parentTransform;
+        public Transform parent { get; private set; }
 
         public Transform GetChild(int index) => this.children[index];
 
         public void SetParent(Transform newParent)
         {
-            this.parentTransform?.children.Remove(this);
-            this.parentTransform = newParent;
+            this.parent?.children.Remove(this);
+            this.parent = newParent;
             newParent?.children.Add(this);
         }
     }
