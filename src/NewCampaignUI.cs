@@ -161,16 +161,14 @@ public class NewCampaignUI : MonoBehaviour
         this.campaignManager.StartCampaign(campaign);
 
         var globalresource = FindObjectOfType<GlobalResourcesManager>();
-        // Money is cut by a truncated price while updateData shows a rounded one, so they may
-        // differ by one.
-        globalresource.CurrentMoney -= (int)(this.selectedTopic.CampaignPrice* this.selectedMethod.CampaignCoeficient * this.selectedClass.CampaignCoeficient);
+        globalresource.CurrentMoney -= Mathf.RoundToInt(this.selectedTopic.CampaignPrice* this.selectedMethod.CampaignCoeficient * this.selectedClass.CampaignCoeficient);
 
         this.Close();
     }
 
     private void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Escape))
+        if (Input.GetKeyUp(KeyCode.Escape) && this.DialogObject.activeSelf)
         {
             this.Close();
         }

@@ -24,6 +24,7 @@ public class NewGameController : MonoBehaviour
     public void StartGame()
     {
         // The scene name must match a scene in the build settings, or loading fails at runtime.
+        Time.timeScale = 1;
         SceneManager.LoadScene("MainGame");
     }
 

@@ -27,7 +27,7 @@ public class WinLoseUI : MonoBehaviour
 
     public void Restart()
     {
-        // Loads build scene 0 again; time scale is not restored here.
+        // Loads build scene 0 again; time scale is not restored here but in NewGameController.StartGame.
         SceneManager.LoadScene(0);
     }
 

@@ -128,15 +128,24 @@ public class JobTests
         Assert.Equal("Rigged elections", Play.Text("Topic0Label"));
         Assert.False(Play.Button("Topic3").interactable);
 
-        Play.Run("press Topic0", "press Socialmedia", "press DestituteClass");
-        Assert.Equal("The last vote was stolen.", Play.Text("TopicDescription"));
-        // 6000 × 2 × 0.6
-        Assert.Equal("Launch campaign for 7200 $", Play.Text("Price"));
-        var money = Play.Find<GlobalResourcesManager>().CurrentMoney;
+        var established = Play.Find<DisinformationManager>().CurrentPopulationClasses.Single(c => c.RepresentedClass == PopulationClass.EstabilishedMiddleClass);
+        established.CampaignCoeficient = 1.3f;
+        try
+        {
+            Play.Run("press Topic1", "press TrollAttack", "press EstabilishedMiddleClass");
+            Assert.Equal("A herb that doctors hide from you.", Play.Text("TopicDescription"));
+            // 4000 × 1.5 × 1.3 is 7799.9995 in float
+            Assert.Equal("Launch campaign for 7800 $", Play.Text("Price"));
+            var money = Play.Find<GlobalResourcesManager>().CurrentMoney;
 
-        Play.Run("press Launch");
+            Play.Run("press Launch");
 
-        Assert.Equal(money - 7200, Play.Find<GlobalResourcesManager>().CurrentMoney);
+            Assert.Equal(money - 7800, Play.Find<GlobalResourcesManager>().CurrentMoney);
+        }
+        finally
+        {
+            established.CampaignCoeficient = 1.5f;
+        }
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Play.Find<NewCampaignUI>().DialogObject.activeSelf);
     }
@@ -204,7 +213,7 @@ public class JobTests
 
         Play.Run("press Restart");
         Assert.NotNull(Play.Find<NewGameController>());
-        Play.Run("press NewGame", "key Escape", "press Speed1", "wait 2");
+        Play.Run("press NewGame", "key Escape", "wait 2");
         Assert.Equal(2, Play.Find<CurrentDateManager>().CurrentDay);
     }
 

@@ -143,6 +143,21 @@ public class CampaignRules
 public class NewCampaignRules
 {
     [Fact]
+    public void EscapeClosesOnlyAShowingDialogAndResumesItsSpeed()
+    {
+        Play.NewGame();
+        Play.Run("press Speed4");
+        Play.OpenCampaign();
+
+        Play.Run("key Escape");
+        Assert.False(Play.Find<NewCampaignUI>().DialogObject.activeSelf);
+        Assert.Equal(4f, Time.timeScale);
+
+        Play.Run("press Speed2", "key Escape");
+        Assert.Equal(2f, Time.timeScale);
+    }
+
+    [Fact]
     public void LastEventTopicsComeBeforeTheAllowedOnes()
     {
         Play.NewGame();

@@ -14,7 +14,7 @@ namespace Assets.Scripts.UI
         private float originalOpenTimeScale;
         
         /// <summary>
-        /// Escape closes even when not open, restoring the stored time scale.
+        /// Escape closes only while open, restoring the time scale stored when it opened.
         /// </summary>
         public void Close()
         {
@@ -40,7 +40,7 @@ namespace Assets.Scripts.UI
 
         private void Update()
         {
-            if (Input.GetKeyUp(KeyCode.Escape))
+            if (Input.GetKeyUp(KeyCode.Escape) && this.UI.gameObject.activeSelf)
             {
                 this.Close();
             }

@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI
         private float originalOpenTimeScale;
 
         /// <summary>
-        /// Escape restores the speed saved at the last Open, even if the panel was not showing.
+        /// Escape closes only while showing, restoring the speed saved at the last Open.
         /// </summary>
         public void Close()
         {
@@ -35,7 +35,7 @@ namespace Assets.Scripts.UI
 
         private void Update()
         {
-            if (Input.GetKeyUp(KeyCode.Escape))
+            if (Input.GetKeyUp(KeyCode.Escape) && this.UI.gameObject.activeSelf)
             {
                 this.Close();
             }
