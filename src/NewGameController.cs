@@ -23,8 +23,8 @@ public class NewGameController : MonoBehaviour
 
     public void StartGame()
     {
-        // The scene name must match a scene in the build settings, or loading fails at runtime.
         Time.timeScale = 1;
+        // The scene name must match a scene in the build settings, or loading fails at runtime.
         SceneManager.LoadScene("MainGame");
     }
 
