@@ -272,6 +272,38 @@ public class EventRules
         Assert.Equal(4, seen.Count);
         Assert.All(seen.Zip(seen.Skip(1)), pair => Assert.NotSame(pair.First, pair.Second));
     }
+
+    [Fact]
+    public void ALoneAllowedEventIsPlannedAgainWithoutAnError()
+    {
+        GameData.Mission.RandomEvents = GameData.Events.Take(1).ToList();
+        var log = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            Play.NewGame();
+            var screen = Play.Find<Assets.Scripts.UI.EventUI>().UI.gameObject;
+            var opened = 0;
+            for (int second = 0; second < 40 && opened < 2; second++)
+            {
+                Play.Run("wait 1");
+                if (screen.activeSelf)
+                {
+                    opened++;
+                    Play.Run("key Escape");
+                }
+            }
+
+            Assert.Equal(2, opened);
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            GameData.Mission.RandomEvents = GameData.Events;
+        }
+    }
 }
 
 public class TileSelectorRules

@@ -34,13 +34,12 @@ namespace Assets.Scripts.Managers
             this.currentDayToTrigger += Random.Range(this.MinDays, this.MaxDays);
 
             // Null entries are dropped; the event just planned is removed so the same one is not
-            // picked twice in a row.
+            // picked twice in a row, unless it is the only one allowed.
             var remainingEvents = this.disinformationManager.CurrentAllowedEvents.Where(e => e != null).ToList();
-            if (currentEventToStart != null)
+            if (currentEventToStart != null && remainingEvents.Count > 1)
             {
                 remainingEvents.Remove(currentEventToStart);
             }
-            // Throws if no candidate is left, e.g. when only one event is allowed.
             this.currentEventToStart = remainingEvents[Random.Range(0, remainingEvents.Count)];
         }
 
