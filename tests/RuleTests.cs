@@ -256,18 +256,7 @@ public class EventRules
     public void AnEventIsNeverPickedTwiceInARow()
     {
         Play.NewGame();
-        var events = Play.Find<EventManager>();
-        var screen = Play.Find<Assets.Scripts.UI.EventUI>().UI.gameObject;
-        var seen = new System.Collections.Generic.List<Event>();
-        for (int second = 0; second < 80 && seen.Count < 4; second++)
-        {
-            Play.Run("wait 1");
-            if (screen.activeSelf)
-            {
-                seen.Add(events.LastEvent);
-                Play.Run("key Escape");
-            }
-        }
+        var seen = CloseEvents(4);
 
         Assert.Equal(4, seen.Count);
         Assert.All(seen.Zip(seen.Skip(1)), pair => Assert.NotSame(pair.First, pair.Second));
@@ -283,19 +272,8 @@ public class EventRules
         try
         {
             Play.NewGame();
-            var screen = Play.Find<Assets.Scripts.UI.EventUI>().UI.gameObject;
-            var opened = 0;
-            for (int second = 0; second < 40 && opened < 2; second++)
-            {
-                Play.Run("wait 1");
-                if (screen.activeSelf)
-                {
-                    opened++;
-                    Play.Run("key Escape");
-                }
-            }
 
-            Assert.Equal(2, opened);
+            Assert.Equal(2, CloseEvents(2).Count);
             Assert.DoesNotContain("Exception", log.ToString());
         }
         finally
@@ -303,6 +281,24 @@ public class EventRules
             System.Console.SetOut(console);
             GameData.Mission.RandomEvents = GameData.Events;
         }
+    }
+
+    /// <summary>Lets time run and closes each event as it shows, until count have shown.</summary>
+    private static System.Collections.Generic.List<Event> CloseEvents(int count)
+    {
+        var events = Play.Find<EventManager>();
+        var screen = Play.Find<Assets.Scripts.UI.EventUI>().UI.gameObject;
+        var seen = new System.Collections.Generic.List<Event>();
+        for (int second = 0; second < 80 && seen.Count < count; second++)
+        {
+            Play.Run("wait 1");
+            if (screen.activeSelf)
+            {
+                seen.Add(events.LastEvent);
+                Play.Run("key Escape");
+            }
+        }
+        return seen;
     }
 }
 
