@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Managers;
+using Assets.Scripts.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -168,7 +169,8 @@ public class NewCampaignUI : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyUp(KeyCode.Escape) && this.DialogObject.activeSelf)
+        // The help panel, drawn over this dialog, takes Escape first.
+        if (Input.GetKeyUp(KeyCode.Escape) && this.DialogObject.activeSelf && !FindObjectOfType<InfoUI>().UI.gameObject.activeSelf)
         {
             this.Close();
         }

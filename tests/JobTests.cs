@@ -233,6 +233,9 @@ public class JobTests
         Assert.Same(lastEvent.Image, eventUI.Image.sprite);
         Assert.Equal(0f, Time.timeScale);
 
+        Play.Run("press Info", "key Escape");
+        Assert.True(eventUI.UI.gameObject.activeSelf);
+
         Play.Run("key Escape");
         Assert.False(eventUI.UI.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);

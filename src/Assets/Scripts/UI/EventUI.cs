@@ -14,7 +14,8 @@ namespace Assets.Scripts.UI
         private float originalOpenTimeScale;
         
         /// <summary>
-        /// Escape closes only while open, restoring the time scale stored when it opened.
+        /// Escape closes only while open and the help panel is not showing over it, restoring the
+        /// time scale stored when it opened.
         /// </summary>
         public void Close()
         {
@@ -40,7 +41,7 @@ namespace Assets.Scripts.UI
 
         private void Update()
         {
-            if (Input.GetKeyUp(KeyCode.Escape) && this.UI.gameObject.activeSelf)
+            if (Input.GetKeyUp(KeyCode.Escape) && this.UI.gameObject.activeSelf && !FindObjectOfType<InfoUI>().UI.gameObject.activeSelf)
             {
                 this.Close();
             }
